@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Coruja.Model;
 using Utility.Comunication;
-using Utility.Field;
 using Utility;
 using Utility.Entity;
 using System.Globalization;
