@@ -156,7 +156,7 @@ namespace Coletor.LocalData
             {
                 // Only NFSaida is checked for duplicates; Codigo is not, so two packages can share
                 // a Codigo as long as their invoice numbers differ.
-                var d = m_Context.Pacote.Where(c => c.NFSaida == param.NFSaida).Count();
+                var d = m_Context.Pacote.Where(c => c.NFSaida == param.NFSaida.Trim()).Count();
 
                 if (d > 0)
                 {
