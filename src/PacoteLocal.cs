@@ -123,17 +123,17 @@ namespace Coletor.LocalData
 
                 if (lstItens != null)
                 {
-                    foreach (var d in lstItens)
+                    foreach (var item in lstItens)
                     {
-                        m_Context.PacoteItens.Remove(d);
+                        m_Context.PacoteItens.Remove(item);
                     }
                 }
 
-                var d1 = m_Context.Pacote.Where(c => c.Id == param.Id).FirstOrDefault();
+                var pacote = m_Context.Pacote.Where(c => c.Id == param.Id).FirstOrDefault();
 
-                if (d1 != null)
+                if (pacote != null)
                 {
-                    m_Context.Pacote.Remove(d1);
+                    m_Context.Pacote.Remove(pacote);
                 }
 
                 // SaveChanges runs and Result is set to true even when no package with this Id
@@ -156,9 +156,9 @@ namespace Coletor.LocalData
             {
                 // Only NFSaida is checked for duplicates; Codigo is not, so two packages can share
                 // a Codigo as long as their invoice numbers differ.
-                var d = m_Context.Pacote.Where(c => c.NFSaida == param.NFSaida.Trim()).Count();
+                var qtde = m_Context.Pacote.Where(c => c.NFSaida == param.NFSaida.Trim()).Count();
 
-                if (d > 0)
+                if (qtde > 0)
                 {
                     response.Exceptions.Add(new MessageResponseException("A nota fiscal já existe e não pode ser recriado"));
                     return response;
